@@ -399,7 +399,7 @@ public class CoinAct : MonoBehaviour
 			break;
 			
 		case "GameOver":
-			// Setting brake true makes Common set start = true on every bike, despite the name.
+			// Setting brake makes Common stop every bike.
 			transform.GetComponent<Common>().brake = true;
 
 			GUI.BeginGroup(grpRect);
@@ -622,6 +622,17 @@ public class CoinAct : MonoBehaviour
 				
 			}
 			
+		}
+		
+		else if(PlayerPrefs.GetInt("Knockout")==2)
+		{
+			// The timed race ends when its clock falls below 0.
+			if(transform.GetComponent<Common>().TimeLaps < 0)
+			{
+				transform.GetComponent<Common>().brake = true;
+
+				race_mode = "GameOver";
+			}
 		}
 
 	}

@@ -14,7 +14,7 @@ public class Common : MonoBehaviour {
 	public GameObject bike2;
 	public GameObject bike3;
 	public GameObject playerBike;
-	public bool brake = true;
+	public bool brake;
 	
 	public static Common instance = null;
 	
@@ -40,11 +40,12 @@ public class Common : MonoBehaviour {
 	}
 	
 	int level;
+	float clock;
 	
 	
 	// Update is called once per frame
 	void Update () {
-		if(brake)
+		if(!brake)
 		{
 			
 			bike1.GetComponent<OpponentMotorControll1>().start = true;
@@ -65,6 +66,14 @@ public class Common : MonoBehaviour {
 		// Values freeze once the race leaves "Idle", so the end screens show the finishing place.
 		if(transform.root.GetComponent<CoinAct>().race_mode.Equals("Idle"))
 		{
+			
+			// TimeLaps counts down the whole seconds left of a timed race.
+			clock += Time.deltaTime;
+			if(clock >= 1)
+			{
+				clock -= 1;
+				TimeLaps--;
+			}
 			
 			// OppLap only ever rises, taking the lap of the leading opponent.
 			if(OppLap < bike1.GetComponent<OpponentMotorAnimation1>().lap)

@@ -12,7 +12,7 @@ public class CoinAct : MonoBehaviour
 	
 	int level = 1;
 	
-	Texture2D coin;
+	Texture2D placeTexture;
 	Texture2D lapsTexture;
 	
 	Texture2D pauseDialogue;
@@ -48,11 +48,11 @@ public class CoinAct : MonoBehaviour
 
 	Rect dpGrp;
 
-	Rect coinPos;
+	Rect placePos;
 	Rect LapPos;
 	Rect timePos;
 
-	Rect coinGPos;
+	Rect placeGPos;
 	Rect LapGPos;
 	Rect timeGPos;
 
@@ -106,8 +106,8 @@ public class CoinAct : MonoBehaviour
 		labels.fontStyle = FontStyle.Bold;
 		
 		// The "lap" texture is the frame behind the place number and "coins" the frame behind the
-		// lap count; the field names do not match what they show.
-		coin = Resources.Load<Texture2D>("lap");
+		// lap count; the file names do not match what they show.
+		placeTexture = Resources.Load<Texture2D>("lap");
 		
 		
 		lapsTexture = Resources.Load<Texture2D>("coins");
@@ -141,11 +141,11 @@ public class CoinAct : MonoBehaviour
 		// Square HUD box, half the screen width on both sides; HUD rects below are sized from it
 		// so they scale with width alone.
 		dpGrp = new Rect(w*2/100, h*2/100, w*50/100, w*50/100);
-		coinPos = new Rect(Screen.width*15/100 - (dpGrp.width*275/1000), dpGrp.height*13/100, dpGrp.width*55/100, dpGrp.width*11/100);
+		placePos = new Rect(Screen.width*15/100 - (dpGrp.width*275/1000), dpGrp.height*13/100, dpGrp.width*55/100, dpGrp.width*11/100);
 		LapPos = new Rect(Screen.width*85/100 - (dpGrp.width*275/1000), dpGrp.height*13/100, dpGrp.width*55/100, dpGrp.width*11/100);
 		timePos = new Rect(0, dpGrp.height*12/100, dpGrp.width*40/100, dpGrp.width*10/100);
 		
-		coinGPos = new Rect(Screen.width*15/100 + (dpGrp.width*16/100), dpGrp.height*17/100, dpGrp.width*10/100, dpGrp.width*10/100);
+		placeGPos = new Rect(Screen.width*15/100 + (dpGrp.width*16/100), dpGrp.height*17/100, dpGrp.width*10/100, dpGrp.width*10/100);
 		LapGPos = new Rect(Screen.width*86/100 - (dpGrp.width*235/1000) , dpGrp.height*17/100, dpGrp.width*10/100, dpGrp.width*10/100);
 		timeGPos = new Rect(dpGrp.width*15/1000, dpGrp.height*35/1000, dpGrp.width*40/100, dpGrp.width*10/100);
 		
@@ -230,8 +230,8 @@ public class CoinAct : MonoBehaviour
 			if(PlayerPrefs.GetInt("Knockout") !=2)
 			{
 
-			GUI.DrawTexture(coinPos, coin);
-			GUI.Label(coinGPos, "" + transform.GetComponent<Common>().position, labels);
+			GUI.DrawTexture(placePos, placeTexture);
+			GUI.Label(placeGPos, "" + transform.GetComponent<Common>().position, labels);
 			
 			GUI.DrawTexture(LapPos, lapsTexture);
 				

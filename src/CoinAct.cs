@@ -428,14 +428,14 @@ public class CoinAct : MonoBehaviour
 			}
 
 
-			if(GUI.Button(new Rect(grpRect.width*34/100, grpRect.height*515/1000, (grpRect.width*30/100), grpRect.width*30*20/100/100), "", menuStyle))
+			if(GUI.Button(menuPos, "", menuStyle))
 			{
 				audio.PlayOneShot(click);
 
 				Application.LoadLevel("MainMenu");
 			}
 			
-			if(GUI.Button(new Rect(grpRect.width*28/100, grpRect.height*69/100, (grpRect.width*30/100), grpRect.width*30*20/100/100), "", newGameStyle))
+			if(GUI.Button(resumePos, "", newGameStyle))
 			{
 				audio.PlayOneShot(click);
 

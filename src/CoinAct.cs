@@ -551,9 +551,7 @@ public class CoinAct : MonoBehaviour
 					
 					// Unlocks the next level only if stored progress is lower, so replaying an
 					// early level never lowers it.
-					int x = PlayerPrefs.GetInt("Level" + worldNo);
-					
-					if(x<level+1)
+					if(PlayerPrefs.GetInt("Level" + worldNo)<level+1)
 					{		PlayerPrefs.SetInt("Level" + worldNo, level+1);
 					}
 					
@@ -582,9 +580,7 @@ public class CoinAct : MonoBehaviour
 
 					race_mode = "LevelComplete";
 					
-					int x = PlayerPrefs.GetInt("Level" + worldNo);
-					
-					if(x<level+1)
+					if(PlayerPrefs.GetInt("Level" + worldNo)<level+1)
 					{		PlayerPrefs.SetInt("Level" + worldNo, level+1);
 						
 					}

@@ -79,7 +79,7 @@ public class CoinAct : MonoBehaviour
 	int klevel = 1;
 	
 	int timeLeft;
-	int a;
+	int pausedTimeLeft;
 
 
 	
@@ -257,9 +257,9 @@ public class CoinAct : MonoBehaviour
 			if (GUI.Button(pausePos, "", pauseStyle)) {
 				audio.PlayOneShot(click);
 				
-				// a and timeLeft are never set anywhere else, so this keeps copying the same
-				// value.
-				a = timeLeft;
+				// pausedTimeLeft and timeLeft are never set anywhere else, so this keeps copying
+				// the same value.
+				pausedTimeLeft = timeLeft;
 				
 				// timeScale 0 freezes physics and timed motion; every exit from Pause must set it
 				// back to 1.

@@ -22,7 +22,7 @@ public class Common : MonoBehaviour {
 	void Start () {
 		// KnockOutLevel limits which opponents count toward position: bike2 only below 3, bike3
 		// only below 2.
-		level = PlayerPrefs.GetInt ("KnockOutLevel");
+		klevel = PlayerPrefs.GetInt ("KnockOutLevel");
 	}
 	
 	//Awake is always called before any Start functions
@@ -39,7 +39,7 @@ public class Common : MonoBehaviour {
 		playerBike.GetComponent<MotorControl>().start = false;
 	}
 	
-	int level;
+	int klevel;
 	float clock;
 	
 	
@@ -100,21 +100,21 @@ public class Common : MonoBehaviour {
 			
 			if(playerBike.GetComponent<MotorControl>().currentWaypoint< bike2.GetComponent<OpponentMotorControll2>().currentWaypoint && lap == bike2.GetComponent<OpponentMotorAnimation2>().lap)
 			{
-				if(level < 3)
+				if(klevel < 3)
 					position++;
 			}
-			else if(lap < bike2.GetComponent<OpponentMotorAnimation2>().lap && level <3 )
+			else if(lap < bike2.GetComponent<OpponentMotorAnimation2>().lap && klevel <3 )
 			{
 				position++;
 			}
 			
 			if(playerBike.GetComponent<MotorControl>().currentWaypoint < bike3.GetComponent<OpponentMotorControll3>().currentWaypoint&& lap == bike3.GetComponent<OpponentMotorAnimation3>().lap)
 			{
-				if(level<2)
+				if(klevel<2)
 					position++;
 				
 			}
-			else if(lap < bike3.GetComponent<OpponentMotorAnimation3>().lap && level<2)
+			else if(lap < bike3.GetComponent<OpponentMotorAnimation3>().lap && klevel<2)
 			{
 				position++;
 			}

@@ -176,7 +176,7 @@ public class CoinAct : MonoBehaviour
 		if(PlayerPrefs.GetInt("SoundOff")==0)
 		{
 			audio.Play();
-			click=(AudioClip)Resources.Load("click");
+			click=Resources.Load<AudioClip>("click");
 		}
 		else
 		{
@@ -462,7 +462,7 @@ public class CoinAct : MonoBehaviour
 		{
 			if (!audio.isPlaying)
 				audio.Play();
-			click=(AudioClip)Resources.Load("click");
+			click=Resources.Load<AudioClip>("click");
 		}
 		else
 		{
